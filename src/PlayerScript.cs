@@ -296,6 +296,8 @@ public class PlayerScript : MonoBehaviour
 							
 							moveFingerId = -1;
 							touchBeganPos = Vector3.zero;
+							// The lifted finger leaves no direction, or SetPlayerAnimation would replay its clip over Idle.
+							direction = Vector3.zero;
 						}
 						else if(fingerTouch.fingerId == freezeFingerId)
 						{
