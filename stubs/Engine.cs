@@ -342,7 +342,7 @@ namespace UnityEngine
 		// Forgets the scenes, the objects, the input and the saved prefs.
 		public static void Reset()
 		{
-			objects.Clear();
+			Unload();
 			builders.Clear();
 			touching.Clear();
 			pending = null;
@@ -359,9 +359,7 @@ namespace UnityEngine
 		// Destroys the loaded scene, builds the named one, then wakes its active objects.
 		public static void Load(string name)
 		{
-			foreach (GameObject go in objects)
-				go.Kill();
-			objects.Clear();
+			Unload();
 			building = true;
 			builders[name]();
 			building = false;
@@ -370,6 +368,13 @@ namespace UnityEngine
 				foreach (Component c in go.components.ToArray())
 					Wake(c);
 			}
+		}
+
+		static void Unload()
+		{
+			foreach (GameObject go in objects)
+				go.Kill();
+			objects.Clear();
 		}
 
 		// Takes an object out of the scene, to be instantiated.
@@ -392,7 +397,10 @@ namespace UnityEngine
 				}
 			}
 			foreach (Behaviour b in Live(all))
-				Call(b, "Update");
+			{
+				if (b.started)
+					Call(b, "Update");
+			}
 			Resume(all, false);
 			Resume(all, true);
 			Triggers();
