@@ -308,11 +308,13 @@ public class GameTests
 	[Fact]
 	public void RestartLoadsMainAnewAndKeepsTheBestTime()
 	{
-		Begin();
+		Begin("Android");
 		Die();
 		string best = PlayerPrefs.GetString("BestScore");
+		output.GetStringBuilder().Clear();
 		Run("press Restart");
 		Assert.True(Playing("ButtonSE"));
+		Assert.Contains("Adlib HideBanner()\nAdlib HideRewardLink()", output.ToString());
 		Run("step 2");
 		Assert.NotNull(Find("TitleObjs"));
 		Assert.Null(Find("ResultObjs"));
