@@ -64,9 +64,7 @@ namespace UnityEngine
 		public GameObject(string name)
 		{
 			this.name = name;
-			transform = new Transform();
-			transform.gameObject = this;
-			components.Add(transform);
+			transform = (Transform)Attach(new Transform());
 			Scene.objects.Add(this);
 		}
 
