@@ -468,10 +468,12 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in all)
 			{
+				if (!go.activeInHierarchy)
+					continue;
 				foreach (Component c in go.components.ToArray())
 				{
 					MonoBehaviour m = c as MonoBehaviour;
-					if (m == null || !go.activeInHierarchy)
+					if (m == null)
 						continue;
 					foreach (Routine r in m.routines.ToArray())
 					{
