@@ -86,7 +86,7 @@ namespace UnityEngine
 
 	public enum TouchPhase
 	{
-		Began, Moved, Stationary, Ended
+		Began, Moved, Stationary, Ended, Canceled
 	}
 
 	public struct Touch
@@ -100,6 +100,7 @@ namespace UnityEngine
 	{
 		public static Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		static HashSet<KeyCode> lastKeys = new HashSet<KeyCode>();
 		static List<Touch> fingers = new List<Touch>();
 
 		public static float GetAxis(string axisName)
@@ -111,6 +112,12 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key)
 		{
 			return keys.Contains(key);
+		}
+
+		// True only on the frame the key goes down.
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return keys.Contains(key) && !lastKeys.Contains(key);
 		}
 
 		public static Touch[] touches
@@ -147,7 +154,8 @@ namespace UnityEngine
 
 		internal static void Advance()
 		{
-			fingers.RemoveAll(t => t.phase == TouchPhase.Ended);
+			lastKeys = new HashSet<KeyCode>(keys);
+			fingers.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
 			for (int i = 0; i < fingers.Count; i++)
 				fingers[i] = new Touch { fingerId = fingers[i].fingerId, phase = TouchPhase.Stationary, position = fingers[i].position };
 		}
@@ -156,6 +164,7 @@ namespace UnityEngine
 		{
 			axes.Clear();
 			keys.Clear();
+			lastKeys.Clear();
 			fingers.Clear();
 		}
 	}
