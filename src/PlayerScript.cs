@@ -288,6 +288,7 @@ public class PlayerScript : MonoBehaviour
 							uiController.SendMessage("FreezeStart");
 						}
 						break;
+					case TouchPhase.Canceled:
 					case TouchPhase.Ended:
 						if(fingerTouch.fingerId == moveFingerId)
 						{
@@ -325,7 +326,7 @@ public class PlayerScript : MonoBehaviour
 	void CheckEscapeButton()
 	{
 		if(Application.platform == RuntimePlatform.Android &&
-			Input.GetKey(KeyCode.Escape)) //백버튼 누를 때  
+			Input.GetKeyDown(KeyCode.Escape)) //백버튼 누를 때  
 		{
 			sm.SendMessage("ButtonSound");
 			

@@ -19,8 +19,10 @@ public class PlayerShadowManager : MonoBehaviour
 	
 	void CreateShadow (string arg)
 	{
-		// NewItem returns null once all 50 are active, which would throw on the next line.
+		// NewItem returns null once all 50 are active; then no shadow is made.
 		GameObject shadow = pool.NewItem ();
+		if(shadow == null)
+			return;
 		// z + 0.2 places the shadow behind the player.
 		shadow.transform.position = new Vector3(player.transform.position.x, player.transform.position.y, player.transform.position.z + 0.2f);
 		shadow.transform.localScale = player.transform.localScale;

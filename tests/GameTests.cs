@@ -218,6 +218,9 @@ public class GameTests
 		Assert.Null(Find("1 item"));
 		Assert.Equal(0.5f, Find("Player").transform.localScale.x, 3);
 		Assert.NotNull(Find("Shadow(Clone)"));
+		// Once all 50 shadows are out, one more is simply not made.
+		for (int i = 0; i < 50; i++)
+			Find("ShadowManager").SendMessage("CreateShadow", "Idle");
 		Run("release Space", "step 20");
 		Assert.False(Frozen());
 		Assert.Null(Find("FreezeSprite"));
@@ -281,7 +284,8 @@ public class GameTests
 		Run("step 51", "down 2 300 150", "step 2");
 		GameObject enemy = Find("1 item");
 		Assert.True(Frozen());
-		Run("hold Escape", "step", "release Escape");
+		// The back key still held pauses once, and does not pause again after Resume.
+		Run("hold Escape", "step");
 		Assert.NotNull(Find("PauseObjs"));
 		Assert.True(Get<PlayerScript>("Player").isPause);
 		Assert.False(Frozen());
