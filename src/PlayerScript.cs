@@ -29,7 +29,7 @@ public class PlayerScript : MonoBehaviour
 	
 	GameObject sm;          //사운드 매니저
 	EnemyManager emScript;
-	GameObject _sm;
+	GameObject shadowManager;
 	
 	List<Vector3> pathNodes;
 
@@ -67,7 +67,7 @@ public class PlayerScript : MonoBehaviour
 		uiController = GameObject.FindWithTag("UIController");
 
 		sm = GameObject.FindWithTag("SoundManager");
-		_sm = GameObject.FindWithTag("ShadowManager");
+		shadowManager = GameObject.FindWithTag("ShadowManager");
 
 		emScript = GameObject.FindWithTag("EnemyManager").GetComponent<EnemyManager>();
 		
@@ -190,7 +190,7 @@ public class PlayerScript : MonoBehaviour
 	{
 		while(true)
 		{
-			_sm.SendMessage ("CreateShadow", currentClipName);
+			shadowManager.SendMessage ("CreateShadow", currentClipName);
 			yield return new WaitForSeconds(0.05f);
 		}
 	}
