@@ -37,7 +37,7 @@ public class MemoryPool : System.IDisposable, IEnumerable
 	{
 		// Requires a GameObject named "Enemys" in the scene; it parents every pool, including
 		// shadows.
-		Transform pGameobjectTransform = (GameObject.Find ("Enemys") ).transform;
+		Transform pGameobjectTransform = GameObject.Find ("Enemys").transform;
 		
 		// Calling Create again destroys the previous objects first.
 		Dispose();
@@ -48,14 +48,14 @@ public class MemoryPool : System.IDisposable, IEnumerable
 		for (int i = 0; i < count; i++)
 		{
 			// 전달 받은 원본으로 부터 사본을 생성한다
-			Item item1 = new Item();
-			item1.active = false;
-			item1.gameObject = Object.Instantiate (original) as GameObject; //새로운 게임오브젝트를 만든다
-			item1.gameObject.transform.parent = pGameobjectTransform;
-			item1.gameObject.SetActive(false);
+			Item item = new Item();
+			item.active = false;
+			item.gameObject = Object.Instantiate (original) as GameObject; //새로운 게임오브젝트를 만든다
+			item.gameObject.transform.parent = pGameobjectTransform;
+			item.gameObject.SetActive(false);
 			
 			// 생성 후 풀에 담는다
-			table[i] = item1;
+			table[i] = item;
 		}
 	}
 	
